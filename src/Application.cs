@@ -1,0 +1,48 @@
+using Jalmenex.DeviceTemplates.InfrastructureLayer.Details;
+using Jalmenex.ExternalInterfaces.Interfaces;
+
+namespace MasterModbus.Application;
+
+public class GetInterfaceService(SlaveDeviceRepository slaveDeviceRepo, InterfaceRepository interfaceRepo)
+{
+    public string Get(string name) => interfaceRepo.Contains(name) ? name : interfaceRepo.FirstOrDefault();
+}
+
+public class AddDeviceInterfaceToRepositoryService(IOutputAdapter hostAdapter)
+{
+    public void AddTo(InterfaceRepository repository) => repository.AddRange(hostAdapter.GetDeviceInterfaces());
+}
+
+public class SlaveDevicesComponent(SlaveDeviceRepository slaveDeviceRepo, IOutputAdapter hostAdapter, VariableModelRepository variableModelRepo, GetInterfaceService getInterface)
+{
+    public List<SlaveDevice> Devices => slaveDeviceRepo;
+
+    public void Add(SlaveDevice device, params VariableModel[] variables)
+    {
+        device.Interface = getInterface.Get(device.Interface);
+        slaveDeviceRepo.Add(device);
+        foreach (var variable in variables) variable.DeviceId = device.Id;
+        variableModelRepo.AddRange(variables);
+    }
+}
+
+public interface ITruncateNameToMaxLengthService { }
+
+public class TruncateNameToMaxLengthService : ITruncateNameToMaxLengthService { }
+
+public interface IShowInformationalMessageService { }
+
+public class RenameDeviceVariablesService(SlaveDeviceRepository slaveDeviceRepo, VariableModelRepository variableModelRepo, IOutputAdapter hostAdapter) { }
+
+public class UpdateVariableByRemoteService(VariableModelRepository variableModelRepo, SlaveDeviceRepository slaveDeviceRepo) { }
+
+public class LoadDeviceTemplateDataService(ReadDeviceTemplateFromFileService readDataService) { }
+
+public class SaveDeviceTemplateService(WriteDataToFileService writeModelTemplateService) { }
+
+public class ImportDeviceFromTemplateService(LoadDeviceTemplateDataService loadDeviceTemplateService, IDeviceTemplateHost deviceTemplateHost,
+    SlaveDeviceRepository slaveDeviceRepo, IOutputAdapter hostAdapter, VariableModelRepository variableModelRepo, GetInterfaceService getInterface,
+    OpenFileDialogPresenter openFileDialogPresenter) { }
+
+public class ExportDeviceTemplateService(SaveDeviceTemplateService saveModelTemplateService, OpenFileDialogPresenter openFileDialogPresenter,
+    SlaveDeviceRepository slaveDeviceRepo, VariableModelRepository variableModelRepo) { }

@@ -1,0 +1,14 @@
+global using System;
+global using System.Collections.Generic;
+global using System.Linq;
+global using CommandProcessor;
+global using Jalmenex.ExternalInterfaces;
+global using MasterModbus.Application;
+global using MasterModbus.Application.Variables;
+global using MasterModbus.Data;
+global using MasterModbus.Domain;
+global using MasterModbus.Presentation.Adapters;
+global using MasterModbus.Presentation.Details;
+global using MasterModbus.Presentation.Details.Views;
+global using MasterModbus.Presentation.Views;
+global using Nevron.UI.WinForm.Controls;
