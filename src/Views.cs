@@ -14,8 +14,7 @@ public class VariableTableView : UserControl
     public VariableTableView(SlaveDevicePresenter presenter, ToolbarCommandFactory commandFactory)
     {
         var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AutoGenerateColumns = false, DataSource = presenter.Variables };
-        foreach (var column in new[] { Column("Name"), Combo("Type", presenter.VariableTypes), Combo("Function", presenter.ModbusFunctions), Column("Register") })
-            grid.Columns.Add(column);
+        grid.Columns.AddRange(Column("Name"), Combo("Type", presenter.VariableTypes), Combo("Function", presenter.ModbusFunctions), Column("Register"));
         // Mono shows a combo cell's enum name and cannot parse the label chosen back: map both ways.
         grid.CellFormatting += (_, e) => e.Value = e.Value switch
         {
