@@ -17,12 +17,10 @@ public class SlaveDevicesComponent(SlaveDeviceRepository slaveDeviceRepo, IOutpu
 {
     public List<SlaveDevice> Devices => slaveDeviceRepo;
 
-    public void Add(SlaveDevice device, params VariableModel[] variables)
+    public void Add(SlaveDevice device)
     {
         device.Interface = getInterface.Get(device.Interface);
         slaveDeviceRepo.Add(device);
-        foreach (var variable in variables) variable.DeviceId = device.Id;
-        variableModelRepo.AddRange(variables);
     }
 }
 
@@ -32,7 +30,14 @@ public class TruncateNameToMaxLengthService : ITruncateNameToMaxLengthService { 
 
 public interface IShowInformationalMessageService { }
 
-public class RenameDeviceVariablesService(SlaveDeviceRepository slaveDeviceRepo, VariableModelRepository variableModelRepo, IOutputAdapter hostAdapter) { }
+public class RenameDeviceVariablesService(SlaveDeviceRepository slaveDeviceRepo, VariableModelRepository variableModelRepo, IOutputAdapter hostAdapter)
+{
+    public void Rename(Guid deviceId)
+    {
+        var prefix = slaveDeviceRepo.Find(d => d.Id == deviceId).Name + "_";
+        foreach (var variable in variableModelRepo.Where(v => v.DeviceId == deviceId && !v.Name.StartsWith(prefix))) variable.Name = prefix + variable.Name;
+    }
+}
 
 public class UpdateVariableByRemoteService(VariableModelRepository variableModelRepo, SlaveDeviceRepository slaveDeviceRepo) { }
 

@@ -21,7 +21,8 @@ public class MasterModbusNodeCommandFactory(SlaveDevicesComponent slaveDevicesCo
 public class ToolbarCommandFactory(ICommandProcessor commandProcessor, RenameDeviceVariablesService renameDeviceVariablesService)
 {
     public ToolStrip Create(SlaveDevicePresenter presenter) =>
-        new() { Items = { new ToolStripButton("Add variable", null, (_, _) => commandProcessor.Execute(presenter.AddVariable)) } };
+        new() { Items = { new ToolStripButton("Add variable", null, (_, _) => commandProcessor.Execute(presenter.AddVariable)),
+            new ToolStripButton("Rename variables", null, (_, _) => commandProcessor.Execute(() => { renameDeviceVariablesService.Rename(presenter.Device.Id); presenter.Refresh(); })) } };
 }
 
 public class SlaveDeviceNodeContainer(Func<Control> content) : Component, INodeContainer

@@ -44,7 +44,8 @@ public class ModuleTests
         var table = Content(0).Panel2.Controls[0];
         var grid = (DataGridView)table.Controls[0];
         ((ToolStrip)table.Controls[1]).Items[0].PerformClick();
-        Assert.Equal("Variable1", grid[0, 0].Value);
+        ((ToolStrip)table.Controls[1]).Items[1].PerformClick();
+        Assert.Equal("SlaveDevice1_Variable1", grid[0, 0].Value);
         _ = Content(1);
         Assert.Empty(grid.Rows);
         Assert.Equal("Bool Long Float 0x01 0x02 0x03 0x04 0x05 0x06 0x0F 0x10 Not defined", string.Join(" ",
